@@ -26,7 +26,7 @@ public class CircluarMotionBall : MonoBehaviour
         posY = rotationCenter.position.y + Mathf.Sin(angle) * rotationRadius;
         transform.position = new Vector2(posX, posY);
         angle = angle + Time.deltaTime * angularSpeed;
-        if(angle >= 360)
+        if(angle >= 2 * Mathf.PI)
         {
             angle = 0;
         }
