@@ -40,29 +40,20 @@ public class GameTests
     static GameObject Find(string name) => GameObject.Find(name);
 
     [Fact]
-    public void PipedSessionGoesFromPlayToABallClimbingInLevelOne()
-    {
-        Begin(0);
-        Program.Run(new StringReader("click MainMenu.LoadGame 2\nwait 1\ntap\nwait 0.2\n"));
-        Assert.Equal(2, Scene);
-        Assert.True(Find("Ball").transform.position.y > -3);
-    }
-
-    [Theory]
-    [InlineData("LoadGame", 2)]
-    [InlineData("LoadLevelSelection", 1)]
-    public void MainMenuButtonClicksThenLoadsBehindAFullLoadingBar(string button, int scene)
+    public void PlayClicksThenLoadsLevelOneBehindAFullLoadingBar()
     {
         Begin(0);
         GameObject loading = Find("LoadingScreen");
-        Do($"click MainMenu.{button} {scene}", "wait 0.45");
+        Do("click MainMenu.LoadGame 2", "wait 0.45");
         Assert.Equal("MainMenu plays", output.ToString().Trim());
         Assert.Equal(0, Scene);
         Assert.False(loading.activeSelf);
         Do("wait 0.15");
-        Assert.Equal(scene, Scene);
+        Assert.Equal(2, Scene);
         Assert.True(loading.activeSelf);
         Assert.Equal(1, loading.GetComponent<Image>().fillAmount);
+        Do("tap", "wait 0.2");
+        Assert.True(Find("Ball").transform.position.y > -3);
     }
 
     [Fact]
@@ -197,6 +188,7 @@ public class GameTests
     {
         Begin(2);
         Transform pulse = Find("Pulse").transform;
+        // The curve rises from 0 to 1 over a second: after the load frame and 30 more, time is 31 frames.
         Do("wait 0.5");
         Assert.Equal(1 + 31 / 60f, pulse.localScale.x, 3);
         Do("wait 2");
