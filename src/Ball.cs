@@ -63,7 +63,7 @@ public class Ball : MonoBehaviour
     }
 
     /// <summary>
-    /// Order matters: a tap first forces play, the hit check can then push the ball back to idle in
+    /// Order matters: the first tap forces play, the hit check can then push the ball back to idle in
     /// the same frame, and only then does the state logic run.
     /// </summary>
     void Update()
@@ -150,15 +150,15 @@ public class Ball : MonoBehaviour
 
             if (ballTouchInput.phase == TouchPhase.Began)
             {
-                // The cooldown length is set on the first tap only and never changes afterwards.
+                // The first tap sets the cooldown length, which never changes afterwards, and
+                // starts play. Later taps restart through the cooldown in BallStateSwitch.
                 if (!deadCounterOnce)
                 {
                     deadCounterMax = 0.5f;
                     deadCounter = deadCounterMax;
                     deadCounterOnce = true;
+                    state = State.play;
                 }
-
-                state = State.play;
             }
         }
     }

@@ -28,7 +28,7 @@ public class CircluarMotionBall : MonoBehaviour
         angle = angle + Time.deltaTime * angularSpeed;
         if(angle >= 2 * Mathf.PI)
         {
-            angle = 0;
+            angle -= 2 * Mathf.PI;
         }
     }
 }

@@ -9,6 +9,7 @@ public class LevelManager : MonoBehaviour
     private static LevelManager instance;
     [SerializeField] TMP_Text textToFade;
     Color targetColor = new Color(0, 0, 0, 0);
+    Color textColor;
 
     private void Awake()
     {
@@ -23,6 +24,7 @@ public class LevelManager : MonoBehaviour
     void Start()
     {
         textToFade.enabled = false;
+        textColor = textToFade.color;
     }
 
     /// <summary>
@@ -44,9 +46,8 @@ public class LevelManager : MonoBehaviour
     IEnumerator FadeFunction(Color endValue, float duration)
     {
         float time = 0;
-        // The current color is read on each call, so the fade always ends at the color the text
-        // had.
-        Color startValue = textToFade.color;
+        // The color the text had at Start, so a fade begun during another still ends at it.
+        Color startValue = textColor;
 
         while (time < duration)
         {

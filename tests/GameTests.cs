@@ -146,6 +146,8 @@ public class GameTests
         Assert.NotEqual(0, Find("Camera").transform.position.x);
         GameObject particle = GameObject.all.Single(o => o.name == "Particle(Clone)" && o.activeSelf);
         Assert.Equal(ball.transform.position, particle.transform.position);
+        // Even with the platform gone, a tap within the cooldown leaves the ball where it died.
+        Find("Platform").transform.position = new Vector2(-1, -10);
         Do("tap");
         Assert.Equal(particle.transform.position, ball.transform.position);
         Do("wait 0.6", "tap");
